@@ -160,9 +160,6 @@ namespace SelvaTec.Mobile.DontForget
 			}
 	
 			timer.Enabled = true;
-			// Preset to Yes so that closing the form by any path other than Cancel, including the
-			// countdown, reports acceptance.
-			this.DialogResult = DialogResult.Yes;
 			// 30 ticks at 1050 ms each gives roughly 31.5 seconds before the automatic accept.
 			waitCount = 30;
 			labelCnt.Text = waitCount.ToString();

@@ -12,7 +12,6 @@ namespace SelvaTec.Mobile.DontForget {
 	using OpenNETCF.Phone.Sim ;
 	using OpenNETCF.Windows.Forms;
 	using SelvaTec.Mobile.DontForget.Core ;
-	using Microsoft.PocketOutlook;
 
     public partial class MainForm : System.Windows.Forms.Form {
 		[DllImport("cellcore.dll")]
@@ -76,6 +75,7 @@ namespace SelvaTec.Mobile.DontForget {
 		private int repeatCount = 0;
 		private bool limitRepetition = false;
 		private System.Windows.Forms.Timer licenseTimer;
+		private SelvaTec.Mobile.DontForget.Admin.MessageWin messageWin;
 
         public MainForm() {
 			licenseTimer = new System.Windows.Forms.Timer();
@@ -320,6 +320,12 @@ namespace SelvaTec.Mobile.DontForget {
 				return;
 			}
 		}
+
+        private void InitTimeSuspend()
+        {
+            suspendStart = config.TSFromAsDT;
+            suspendEnd = config.TSToAsDT;
+        }
 
         private bool IsSuspendTimePeriod()
         {
@@ -1096,6 +1102,7 @@ namespace SelvaTec.Mobile.DontForget {
 
 		private void menuTest_Click(object sender, EventArgs e)
 		{
+			timer_Tick(sender, e);
 		}
 
 		private string GetGeneralInfo(Line l)
@@ -1173,7 +1180,7 @@ namespace SelvaTec.Mobile.DontForget {
 		[DllImport("coredll")]
 		private static extern IntPtr ImageList_GetIcon(IntPtr himl, int i, uint flags);
 
-        private void SetTrayIcon(int mode)
+        internal void SetTrayIcon(int mode)
         {
             int ic = 0;
 
@@ -1269,6 +1276,7 @@ namespace SelvaTec.Mobile.DontForget {
 			isTimeSuspend = false;
 			currentIconId = -1;
 			FillImageList();
+			messageWin = new SelvaTec.Mobile.DontForget.Admin.MessageWin(this);
 
 			reminderActivated = false ;
 

@@ -121,7 +121,7 @@ namespace SelvaTec.Mobile.DontForget.Admin
 					charToSend = "0";
 					this.timer.Enabled = true;
 				}
-				if (cc > 0 && count > 5)
+				if (cc > 0 && count >= 5)
 				{
 					count = 0;
 					return;

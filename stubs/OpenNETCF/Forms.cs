@@ -1,0 +1,56 @@
+// Stand-in for OpenNETCF.Windows.Forms: the phone's tray icon and speaker beep print what they do;
+// the screen's working area and SendKeys are those of desktop Windows Forms.
+namespace OpenNETCF.Windows.Forms
+{
+	using System;
+	using System.Drawing;
+	using System.Windows.Forms;
+
+	public class NotifyIcon
+	{
+		private bool visible;
+
+		public IntPtr IconHandle;
+
+		public bool Visible
+		{
+			get { return visible; }
+			set
+			{
+				if (value != visible)
+					Console.WriteLine(value ? "tray icon " + IconHandle + " shown" : "tray icon hidden");
+				visible = value;
+			}
+		}
+	}
+
+	public class SystemInformationEx
+	{
+		public static Rectangle WorkingArea { get { return Screen.PrimaryScreen.WorkingArea; } }
+	}
+
+	public class SystemSound
+	{
+		private string name;
+
+		internal SystemSound(string name) { this.name = name; }
+
+		public void Play()
+		{
+			Console.WriteLine("speaker beeps " + name);
+		}
+	}
+
+	public class SystemSounds
+	{
+		public static SystemSound Question { get { return new SystemSound("Question"); } }
+	}
+
+	public class SendKeys
+	{
+		public static void Send(string keys)
+		{
+			System.Windows.Forms.SendKeys.Send(keys);
+		}
+	}
+}
