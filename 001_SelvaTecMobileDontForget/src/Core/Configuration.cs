@@ -151,7 +151,7 @@ namespace SelvaTec.Mobile.DontForget.Core
 					key.SetValue("TrialStart", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 			}
 			foreach (PropertyInfo p in GetType().GetProperties())
-				if (p.CanWrite && p.PropertyType != typeof(DateTime))
+				if (p.CanWrite)
 					Store(p.Name, p.GetValue(this, null));
 		}
 

@@ -21,7 +21,6 @@ namespace SelvaTec.Mobile.DontForget.Core
 		[DllImport("coredll.dll")]
 		private static extern int SetDevicePower(string device, int flags, int state);
 
-		private Configuration config;
 		private Hashtable rawNames = new Hashtable();
 
 		public int MissedCall;
@@ -40,7 +39,6 @@ namespace SelvaTec.Mobile.DontForget.Core
 
 		public PhoneState(Configuration config)
 		{
-			this.config = config;
 			Read();
 		}
 
