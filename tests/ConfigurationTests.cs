@@ -1,30 +1,68 @@
 using System;
 using System.IO;
-using Microsoft.Win32;
+using System.Windows.Forms;
+using SelvaTec.Mobile.DontForget;
+using SelvaTec.Mobile.DontForget.Admin;
 using SelvaTec.Mobile.DontForget.Core;
 using Xunit;
 
 public class ConfigurationTests
 {
-	static ConfigurationTests()
-	{
-		string home = Path.Combine(Path.GetTempPath(), "dontforget-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", home);
-	}
-
 	[Fact]
 	public void SavedSettingsAreReadBack()
 	{
-		Configuration admin = new Configuration();
-		admin.RepeatTime = 7;
-		admin.RebootDays = "1000001";
-		admin.Save();
+		Phone.Reset(c => { c.RepeatTime = 7; c.RebootDays = "1000001"; });
 		Configuration main = new Configuration();
 		main.Read();
 		Assert.True(main.Configured);
 		Assert.Equal(7, main.RepeatTime);
 		Assert.Equal("1000001", main.RebootDays);
+	}
+
+	[Fact]
+	public void TrialRunsThenEndsAndAWrongNumberIsRefused()
+	{
+		Configuration config = Phone.Reset(c => { });
+		Assert.Equal("t", config.LSTest());
+		Phone.Set(@"Software\SelvaTec\DontForget", "TrialStart", DateTime.Now.AddDays(-31).ToString("yyyy-MM-dd"));
+		Assert.Equal("~", config.LSTest());
+		Assert.Equal("~", config.e1hx086Uq9LI());
+
+		RegisterDialog dlg = new RegisterDialog(new Locale(), config);
+		Phone.Answer<RegisterDialog>("menuItemRegister", d => ((TextBox)Phone.Get(d, "textBoxLicense")).Text = "0");
+		Assert.Equal(DialogResult.No, dlg.ShowDialog());
+		Assert.Equal("~", config.LSTest());
+
+		config.MarkSetup();
+		config.Read();
+		Assert.False(config.Configured);
+		Assert.Equal("~", config.LSTest());
+	}
+
+	[Fact]
+	public void TrialOverEndsTheMainProgramWithTheNotice()
+	{
+		Phone.Reset(c => { });
+		Phone.Set(@"Software\SelvaTec\DontForget", "TrialStart", "2000-01-01");
+		MainForm main = Phone.Start();
+		Timer aTimer = (Timer)Phone.Get(main, "aTimer");
+		Assert.True(aTimer.Enabled);
+		Assert.Equal(7458, aTimer.Interval);
+		Phone.Answer<ConfirmDialog>("menuItemOK");
+		ArgumentException e = Assert.Throws<ArgumentException>(() => Phone.Fire(main, "ATimerTick"));
+		Assert.StartsWith("~DF~", e.Message);
+		Configuration config = new Configuration();
+		config.Read();
+		Assert.False(config.Configured);
+		Phone.Quiet(main);
+	}
+
+	[Fact]
+	public void MissingLanguageFallsBackToEnglish()
+	{
+		Locale lang = new Locale();
+		Assert.False(lang.InitUserLocale("XX"));
+		lang.Language = "EN";
+		Assert.Equal("Close", lang.GetString("MNU_CLOSE"));
 	}
 }
