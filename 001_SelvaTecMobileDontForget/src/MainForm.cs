@@ -1190,6 +1190,7 @@ namespace SelvaTec.Mobile.DontForget {
                 {
                     this.nicon.Visible = false;
                     this.nicon.IconHandle = (IntPtr) 0;
+                    currentIconId = -1;
                 }
 
                 if (mode == 1)

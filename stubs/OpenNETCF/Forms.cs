@@ -1,5 +1,5 @@
-// Stand-in for OpenNETCF.Windows.Forms: the phone's tray icon and speaker beep print what they do;
-// the screen's working area and SendKeys are those of desktop Windows Forms.
+// Stand-in for OpenNETCF.Windows.Forms: the phone's tray icon, speaker beep and keypad print what
+// they do; the screen's working area and SendKeys are those of desktop Windows Forms.
 namespace OpenNETCF.Windows.Forms
 {
 	using System;
@@ -50,6 +50,7 @@ namespace OpenNETCF.Windows.Forms
 	{
 		public static void Send(string keys)
 		{
+			Console.WriteLine("keypad sends " + keys);
 			System.Windows.Forms.SendKeys.Send(keys);
 		}
 	}
