@@ -72,15 +72,8 @@ namespace OpenNETCF.Tapi
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 	public class LINEOPERATOR
 	{
-		public int Index;
-		public int ValidFields;
-		public int Status;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
 		public string LongName = "";
-		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
-		public string ShortName = "";
-		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 7)]
-		public string NumName = "";
 
 		public int SizeOf { get { return Marshal.SizeOf(this); } }
 	}

@@ -62,7 +62,7 @@ namespace Microsoft.WindowsCE.Forms
 		}
 	}
 
-	public enum InputMode { AlphaCurrent = 0, Numeric = 2 }
+	public enum InputMode { Numeric = 2 }
 
 	public class InputModeEditor
 	{
