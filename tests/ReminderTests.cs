@@ -130,4 +130,18 @@ public class ReminderTests
 		Assert.Contains("LED 1 on", output);
 		Phone.Quiet(main);
 	}
+
+	[Fact]
+	public void OwnLedBlinkingRunsItsThreadUntilTheFormCloses()
+	{
+		Phone.Reset(c => { c.DisableStdLedBlinking = true; c.LedBlinkingRate = 2; });
+		MainForm main = null;
+		string output = Phone.Output(() => { main = Phone.Start(); System.Threading.Thread.Sleep(2500); });
+		Assert.True(output.Split(new[] { "LED 0 off" }, StringSplitOptions.None).Length > 3, output);
+		Assert.True((bool)Phone.Get(main, "ledThreadRunning"));
+		Phone.Call(main, "MainForm_Closing", main, new System.ComponentModel.CancelEventArgs());
+		System.Threading.Thread.Sleep(4500);
+		Assert.False((bool)Phone.Get(main, "ledThreadRunning"));
+		Phone.Quiet(main);
+	}
 }

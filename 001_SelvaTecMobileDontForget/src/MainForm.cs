@@ -286,7 +286,7 @@ namespace SelvaTec.Mobile.DontForget {
 		{
 			Type t = typeof( Thread );
 			FieldInfo fi = t.GetField( "m_ThreadId", BindingFlags.NonPublic | BindingFlags.Instance );
-			IntPtr handle = (IntPtr)fi.GetValue( thread );
+			IntPtr handle = fi == null ? IntPtr.Zero : (IntPtr)fi.GetValue( thread );
 			return handle;
 		}
 

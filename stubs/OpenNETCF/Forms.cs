@@ -26,7 +26,8 @@ namespace OpenNETCF.Windows.Forms
 
 	public class SystemInformationEx
 	{
-		public static Rectangle WorkingArea { get { return Screen.PrimaryScreen.WorkingArea; } }
+		// The phone's working area: its 240x320 screen below the 26-pixel title bar.
+		public static Rectangle WorkingArea { get { return new Rectangle(0, 26, 240, 294); } }
 	}
 
 	public class SystemSound
