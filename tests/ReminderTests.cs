@@ -132,6 +132,18 @@ public class ReminderTests
 	}
 
 	[Fact]
+	public void ARepeatedAlertKeepsTheLedBlinking()
+	{
+		Phone.Reset(c => { c.ShowWindow = true; });
+		Phone.Set(PhoneKey, "Missed Call Count", 1);
+		MainForm main = Phone.Start();
+		Phone.Fire(main, "timer_Tick");
+		Assert.EndsWith("LED 0 blink", Remind(main).TrimEnd());
+		Assert.True((bool)Phone.Get(main, "notifyWindowOpened"));
+		Phone.Quiet(main);
+	}
+
+	[Fact]
 	public void OwnLedBlinkingRunsItsThreadUntilTheFormCloses()
 	{
 		Phone.Reset(c => { c.DisableStdLedBlinking = true; c.LedBlinkingRate = 2; });

@@ -60,17 +60,12 @@ namespace SelvaTec.Mobile.DontForget
 			this.Controls.Add(this.labelText);
 			this.Menu = this.mainMenu;
 			this.Text = "DontForget";
-			this.Closed += new System.EventHandler(this.NotifyDialog_Closed);
 		}
 		#endregion
 
 		private void menuItemClose_Click(object sender, System.EventArgs e)
 		{
 			this.Close();
-		}
-
-		private void NotifyDialog_Closed(object sender, System.EventArgs e)
-		{
 			parent.OnNotifyDialogClosed();
 		}
 	}
