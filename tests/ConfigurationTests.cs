@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using SelvaTec.Mobile.DontForget;
 using SelvaTec.Mobile.DontForget.Admin;
@@ -64,5 +65,28 @@ public class ConfigurationTests
 		Assert.False(lang.InitUserLocale("XX"));
 		lang.Language = "EN";
 		Assert.Equal("Close", lang.GetString("MNU_CLOSE"));
+	}
+
+	[Fact]
+	public void AStartThatCannotReadTheSettingsShowsWhy()
+	{
+		Phone.Reset(c => { });
+		Phone.Set(@"Software\SelvaTec\DontForget", "RepeatTime", "five");
+		Form shown = null;
+		Timer timer = new Timer();
+		timer.Interval = 100;
+		timer.Tick += delegate
+		{
+			foreach (Form f in Application.OpenForms)
+			{
+				timer.Dispose();
+				shown = f;
+				f.Close();
+				return;
+			}
+		};
+		timer.Enabled = true;
+		typeof(MainForm).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+		Assert.NotNull(shown);
 	}
 }

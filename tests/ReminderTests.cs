@@ -156,4 +156,16 @@ public class ReminderTests
 		Assert.False((bool)Phone.Get(main, "ledThreadRunning"));
 		Phone.Quiet(main);
 	}
+
+	[Fact]
+	public void RepeatOffGivesNoAlertThoughAutoRebootKeepsTheProgramRunning()
+	{
+		Phone.Reset(c => { c.RepeatTime = -1; c.AutoReboot = true; });
+		Phone.Set(PhoneKey, "Missed Call Count", 1);
+		MainForm main = Phone.Start();
+		Phone.Fire(main, "timerCore_Tick");
+		Assert.False(((Timer)Phone.Get(main, "timer")).Enabled);
+		Assert.True(((Timer)Phone.Get(main, "timerCore")).Enabled);
+		Phone.Quiet(main);
+	}
 }

@@ -196,9 +196,8 @@ namespace SelvaTec.Mobile.DontForget
 			if( waitCount == 0) {
 				this.DialogResult = DialogResult.Yes;
 				this.Close();
+				return;
 			}
-			// This also runs after Close at zero, but ConfirmDialog_Closed disables the timer
-			// first, so no further ticks arrive.
 			timer.Enabled = true;
 		}
 	}

@@ -92,7 +92,7 @@ namespace SelvaTec.Mobile.DontForget {
 			Module[] AppMods;
 			AppMods = Assembly.GetExecutingAssembly().GetModules();
 			string ver = "version  " + AppMods[0].Assembly.GetName().Version.Major.ToString() + "." +
-				AppMods[0].Assembly.GetName().Version.Minor.ToString() +
+				AppMods[0].Assembly.GetName().Version.Minor.ToString() + "." +
 				AppMods[0].Assembly.GetName().Version.Build.ToString() + 
 				"." + AppMods[0].Assembly.GetName().Version.Revision.ToString();
 			// Start the log
@@ -201,6 +201,12 @@ namespace SelvaTec.Mobile.DontForget {
 				Application.Run(mf);
 			}
 			catch (Exception f) {
+				// Without the form there is no log to write to, so the error is only shown.
+				if (mf == null)
+				{
+					MessageBox.Show("DontForget - main-handled exception: \n" + f.Message);
+					return;
+				}
 				bool flag_dferr = false ;
 				string msg = f.Message;
 				if ( f.Message.StartsWith("~DF~") )
@@ -562,7 +568,7 @@ namespace SelvaTec.Mobile.DontForget {
                 if (act >= whenStart)
                 {
                     TimeSpan ts = act - whenStart;
-                    if (ts.Minutes < 1)
+                    if (ts.TotalMinutes < 1)
                     {
                         if (config.TSExecuteFrom)
                         {
@@ -629,7 +635,7 @@ namespace SelvaTec.Mobile.DontForget {
                 if (act >= whenEnd)
                 {
                     TimeSpan ts = act - whenEnd;
-                    if (ts.Minutes < 1)
+                    if (ts.TotalMinutes < 1)
                     {
                         if (config.TSExecuteTo)
                         {
@@ -709,7 +715,8 @@ namespace SelvaTec.Mobile.DontForget {
 				phoneState.Read();
                 if (CheckForReminders(true))
                 {
-                    if (!this.timer.Enabled)
+                    // A repeat time of -1 turns the alert off; the program then runs for the reboot alone.
+                    if (!this.timer.Enabled && config.RepeatTime >= 0)
                     {
                         if (config.RepeatTime == 0)
                             timer.Interval = 300;
@@ -745,7 +752,7 @@ namespace SelvaTec.Mobile.DontForget {
                 if (!CheckForReminders(true))
                 {
                     Player.StopLED();
-                    if (config.DisableStdLedBlinking)
+                    if (config.Configured && config.DisableStdLedBlinking)
                     {
 						EnableLEDTimer(! phoneState.IsFlightMode());
                     }
@@ -1317,7 +1324,7 @@ namespace SelvaTec.Mobile.DontForget {
 				timerCore.Enabled = true;
 			}
 
-            if (config.DisableStdLedBlinking)
+            if (config.Configured && config.DisableStdLedBlinking)
 			{
 				//start the timer
 				ledDelay = config.LedBlinkingRate ;

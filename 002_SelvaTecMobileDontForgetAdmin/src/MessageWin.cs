@@ -70,7 +70,7 @@ namespace SelvaTec.Mobile.DontForget.Admin
 
 		protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message m)
 		{
-			if ((int)m.WParam == leftKeyID)
+			if (m.Msg == WM_HOTKEY && (int)m.WParam == leftKeyID)
 			{
 				if (this.LeftKeyPress != null)
 				{
@@ -78,7 +78,7 @@ namespace SelvaTec.Mobile.DontForget.Admin
 					return;
 				}
 			}
-			else if ((int)m.WParam == rightKeyID)
+			else if (m.Msg == WM_HOTKEY && (int)m.WParam == rightKeyID)
 			{
 				if (this.RightKeyPress != null)
 				{
@@ -86,7 +86,7 @@ namespace SelvaTec.Mobile.DontForget.Admin
 					return;
 				}
 			}
-			else if ((int)m.WParam == switchKeyID)
+			else if (m.Msg == WM_HOTKEY && (int)m.WParam == switchKeyID)
 			{
 				int ss = (int)m.LParam;
 				// Bit 0x1000 in LParam marks the release. Presses repeat while the key is held,

@@ -137,7 +137,12 @@ namespace SelvaTec.Mobile.DontForget.Admin
 				config.WriteIndexes(Convert.ToInt32(textBoxLedIndex.Text), Convert.ToInt32(textBoxVibrIndex.Text));
 				Player p = new Player(config);
 			}
-			catch (Exception) { }
+			catch (Exception ex)
+			{
+				// Nothing is tested but the typed values: one that isn't a number is told of.
+				labelMsg.Text = ex.Message;
+				return;
+			}
 			if (useLED)
 				Player.StartLED();
 
