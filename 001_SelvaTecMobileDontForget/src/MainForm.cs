@@ -752,7 +752,7 @@ namespace SelvaTec.Mobile.DontForget {
                 if (!CheckForReminders(true))
                 {
                     Player.StopLED();
-                    if (config.Configured && config.DisableStdLedBlinking)
+                    if (config.DisableStdLedBlinking)
                     {
 						EnableLEDTimer(! phoneState.IsFlightMode());
                     }
