@@ -73,12 +73,16 @@ public class ConfigurationTests
 		Phone.Reset(c => { });
 		Phone.Set(@"Software\SelvaTec\DontForget", "RepeatTime", "five");
 		Form shown = null;
+		Form[] before = new Form[Application.OpenForms.Count];
+		((System.Collections.ICollection)Application.OpenForms).CopyTo(before, 0);
 		Timer timer = new Timer();
 		timer.Interval = 100;
 		timer.Tick += delegate
 		{
 			foreach (Form f in Application.OpenForms)
 			{
+				if (Array.IndexOf(before, f) >= 0)
+					continue;
 				timer.Dispose();
 				shown = f;
 				f.Close();
