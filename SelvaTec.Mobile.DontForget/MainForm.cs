@@ -1196,7 +1196,7 @@ namespace SelvaTec.Mobile.DontForget {
                 if (mode == 0)
                 {
                     this.nicon.Visible = false;
-                    this.nicon.IconHandle = (IntPtr) 0;
+                    this.nicon.IconHandle = IntPtr.Zero;
                     currentIconId = -1;
                 }
 
@@ -1208,11 +1208,11 @@ namespace SelvaTec.Mobile.DontForget {
                     if ((mode > 0) && (ic != currentIconId))
                     {
                         this.nicon.Visible = false;
-                        this.nicon.IconHandle = (IntPtr) 0;
+                        this.nicon.IconHandle = IntPtr.Zero;
 
-                        ((Control) this.treeView).Capture = true;
+                        this.treeView.Capture = true;
                         IntPtr hWnd = OpenNETCF.Win32.Win32Window.GetCapture();
-                        ((Control) this.treeView).Capture = false;
+                        this.treeView.Capture = false;
 
                         IntPtr himl = OpenNETCF.Win32.Win32Window.SendMessage(hWnd , TVM_GETIMAGELIST, 0, 0);
 
