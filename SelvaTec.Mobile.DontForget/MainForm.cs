@@ -468,9 +468,7 @@ namespace SelvaTec.Mobile.DontForget {
                 DialogResult proceed = DialogResult.Yes;
                 if (suspActionId <= 10)
                 {
-                    int actTime = suspActionId;
-
-                    ConfirmDialog cDlg = new ConfirmDialog(this, actTime, this.lang);
+                    ConfirmDialog cDlg = new ConfirmDialog(this, suspActionId, this.lang);
                     proceed = cDlg.ShowDialog();
                     System.Threading.Thread.Sleep(200);
                 }
@@ -572,14 +570,13 @@ namespace SelvaTec.Mobile.DontForget {
                     {
                         if (config.TSExecuteFrom)
                         {
-                            string di = config.TSExecutePathFrom;
-                            di = di.Trim();
-                            if (di.Length > 0)
+                            string path = config.TSExecutePathFrom.Trim();
+                            if (path.Length > 0)
                             {
-                                if (File.Exists(di))
+                                if (File.Exists(path))
                                 {
                                     OpenNETCF.Diagnostics.Process pr = new OpenNETCF.Diagnostics.Process();
-                                    pr.StartInfo.FileName = di;
+                                    pr.StartInfo.FileName = path;
                                     pr.StartInfo.UseShellExecute = true;
                                     pr.Start();
                                  }
@@ -639,14 +636,13 @@ namespace SelvaTec.Mobile.DontForget {
                     {
                         if (config.TSExecuteTo)
                         {
-                            string di = config.TSExecutePathTo;
-                            di = di.Trim();
-                            if (di.Length > 0)
+                            string path = config.TSExecutePathTo.Trim();
+                            if (path.Length > 0)
                             {
-                                if (File.Exists(di))
+                                if (File.Exists(path))
                                 {
                                     OpenNETCF.Diagnostics.Process pr = new OpenNETCF.Diagnostics.Process();
-                                    pr.StartInfo.FileName = di;
+                                    pr.StartInfo.FileName = path;
                                     pr.StartInfo.UseShellExecute = true;
                                     pr.Start();
                                 }
@@ -1089,8 +1085,7 @@ namespace SelvaTec.Mobile.DontForget {
 					if ((config.UsePin) && (config.Pin.Length > 0))
 					{
 						Sim sim = new Sim();
-						string pass = config.Pin ;
-						sim.UnlockSim(pass);
+						sim.UnlockSim(config.Pin);
 
 					}
 					err = CellTSP.lineRegister(l.hLine , 1 , null , 0);
