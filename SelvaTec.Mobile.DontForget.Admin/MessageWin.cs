@@ -88,15 +88,14 @@ namespace SelvaTec.Mobile.DontForget.Admin
 			}
 			else if (m.Msg == WM_HOTKEY && (int)m.WParam == switchKeyID)
 			{
-				int ss = (int)m.LParam;
 				// Bit 0x1000 in LParam marks the release. Presses repeat while the key is held,
 				// and each one is counted.
-				int cc = (ss & 0x1000);
-				if (cc == 0)
+				int keyUp = (int)m.LParam & 0x1000;
+				if (keyUp == 0)
 					count++;
 				// The fifth press message during one hold flips the left/right hotkeys and the
 				// tray icon.
-				if (cc == 0 && count == 5)
+				if (keyUp == 0 && count == keyDownLimit)
 				{
 					if (registered)
 					{
@@ -115,13 +114,13 @@ namespace SelvaTec.Mobile.DontForget.Admin
 				}
 				// A release after fewer than five presses counts as a tap, and the timer forwards
 				// it 100 ms later.
-				if (cc > 0 && count < 5)
+				if (keyUp > 0 && count < keyDownLimit)
 				{
 					UnregisterHotKey(this.Hwnd, switchKeyID);
 					charToSend = "0";
 					this.timer.Enabled = true;
 				}
-				if (cc > 0 && count >= 5)
+				if (keyUp > 0 && count >= keyDownLimit)
 				{
 					count = 0;
 					return;
