@@ -151,8 +151,8 @@ namespace SelvaTec.Mobile.DontForget.Admin
 			if (File.Exists(sound))
 			{
 				// initialize player
-				long start = 2576980377L;
-				Player player = new Player(sound, start, config);
+				long volume = 2576980377L;
+				Player player = new Player(sound, volume, config);
 				player.PlaySoundAndVibrate(useVibrations);
 			}
 			else
@@ -194,20 +194,18 @@ namespace SelvaTec.Mobile.DontForget.Admin
 		/// </summary>
 		private void textBoxLedIndex_TextChanged(object sender, System.EventArgs e)
 		{
-			string s = textBoxLedIndex.Text;
 			try
 			{
-				Convert.ToInt32(s);
+				Convert.ToInt32(textBoxLedIndex.Text);
 			}
 			catch (Exception) { this.textBoxLedIndex.Text = ""; }
 		}
 
 		private void textBoxVibrIndex_TextChanged(object sender, System.EventArgs e)
 		{
-			string s = textBoxVibrIndex.Text;
 			try
 			{
-				Convert.ToInt32(s);
+				Convert.ToInt32(textBoxVibrIndex.Text);
 			}
 			catch (Exception) { this.textBoxVibrIndex.Text = ""; }
 		}
