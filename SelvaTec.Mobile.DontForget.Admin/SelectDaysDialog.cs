@@ -18,7 +18,7 @@ namespace SelvaTec.Mobile.DontForget.Admin
 		private System.Windows.Forms.MenuItem menuItemCancel;
 		private System.Windows.Forms.CheckBox checkBox7;
 		private string states;
-		private object[] checkBoxes;
+		private CheckBox[] checkBoxes;
 		private bool[] checkBoxeStates;
 
 		public string States
@@ -67,7 +67,7 @@ namespace SelvaTec.Mobile.DontForget.Admin
 			// Monday to Sunday.
 			for (int i = 1; i < 8; i++)
 			{
-				if (((CheckBox)checkBoxes[i]).Checked)
+				if (checkBoxes[i].Checked)
 					states = states + '1';
 				else
 					states = states + '0';
@@ -77,7 +77,7 @@ namespace SelvaTec.Mobile.DontForget.Admin
 		public SelectDaysDialog(string days)
 		{
 			InitializeComponent();
-			checkBoxes = new object[8];
+			checkBoxes = new CheckBox[8];
 			checkBoxes[1] = checkBox1;
 			checkBoxes[2] = checkBox2;
 			checkBoxes[3] = checkBox3;
@@ -191,10 +191,10 @@ namespace SelvaTec.Mobile.DontForget.Admin
 			foreach (string s in dtfi.DayNames)
 			{
 				if (i == 1)
-					((CheckBox)checkBoxes[7]).Text = Char.ToUpper(s[0], currCultur) + s.Substring(1);
+					checkBoxes[7].Text = Char.ToUpper(s[0], currCultur) + s.Substring(1);
 				else
-					((CheckBox)checkBoxes[i - 1]).Text = Char.ToUpper(s[0], currCultur) + s.Substring(1);
-				((CheckBox)checkBoxes[i]).Checked = checkBoxeStates[i];
+					checkBoxes[i - 1].Text = Char.ToUpper(s[0], currCultur) + s.Substring(1);
+				checkBoxes[i].Checked = checkBoxeStates[i];
 				i++;
 			}
 		}
