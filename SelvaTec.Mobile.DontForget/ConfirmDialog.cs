@@ -126,7 +126,6 @@ namespace SelvaTec.Mobile.DontForget
 			pictureBox1.Location = new Point(workRect.Width/2 - pictureBox1.Width/2, 0);
 			labelCnt.Width = workRect.Width - 10;
 			lblText.Width = workRect.Width - 6;
-			string str = null;
 			this.Text = "! DontForget !";
 			int stringType = type;
 			// Type 3 uses the same message as type 1, but it differs at the beep further down,
@@ -137,14 +136,10 @@ namespace SelvaTec.Mobile.DontForget
 			if(stringType < 0) {
 				lblText.Text = lang.GetString("MSG_INVALIDLICENSE") + " " + lang.GetString("ABOUTTEXT");
 			} else {
-				str = lang.GetString("MSG_AUTOSUSPENDACTION" + stringType);
-				lblText.Text = str;
+				lblText.Text = lang.GetString("MSG_AUTOSUSPENDACTION" + stringType);
 			}
-			str = lang.GetString("MNU_CANCEL");
-			menuItemCancel.Text = str;
+			menuItemCancel.Text = lang.GetString("MNU_CANCEL");
 
-			// DontForget!を確実に一番前にするために、
-			// 現在最前面に居る人を検出、そいつの下に挟み込む
 			this.Capture = true;
 			// Taking and releasing capture reads back a window handle, which is brought to the
 			// foreground before this form takes focus.
