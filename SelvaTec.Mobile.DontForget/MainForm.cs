@@ -967,33 +967,27 @@ namespace SelvaTec.Mobile.DontForget {
 					string s = "";
 					if (phoneState.MissedCall > 0)
 					{
-						string xs = lang.GetString("MISSEDCALL");
-						s += (xs + "  " + phoneState.MissedCall + "\n");
+						s += lang.GetString("MISSEDCALL") + "  " + phoneState.MissedCall + "\n";
 					}
 					if (phoneState.UnreadSMS > 0)
 					{
-						string xs = lang.GetString("UNREADSMS");
-						s += (xs + "  " + phoneState.UnreadSMS + "\n");
+						s += lang.GetString("UNREADSMS") + "  " + phoneState.UnreadSMS + "\n";
 					}
 					if (phoneState.UnreadMMS > 0)
 					{
-						string xs = lang.GetString("UNREADMMS");
-						s += (xs + "  " + phoneState.UnreadMMS + "\n");
+						s += lang.GetString("UNREADMMS") + "  " + phoneState.UnreadMMS + "\n";
 					}
 					if (phoneState.UnreadEmail > 0)
 					{
-						string xs = lang.GetString("UNREADMAIL");
-						s += (xs + "  " + phoneState.UnreadEmail + "\n");
+						s += lang.GetString("UNREADMAIL") + "  " + phoneState.UnreadEmail + "\n";
 					}
 					if (phoneState.UnreadVoicemail > 0)
 					{
-						string xs = lang.GetString("UNREADVOICEMAIL");
-						s += (xs + "  " + phoneState.UnreadVoicemail + "\n");
+						s += lang.GetString("UNREADVOICEMAIL") + "  " + phoneState.UnreadVoicemail + "\n";
 					}
 					if (phoneState.MissedReminder > 0)
 					{
-						string xs = lang.GetString("MISSEDREM");
-						s += (xs + "\n");
+						s += lang.GetString("MISSEDREM") + "\n";
 					}
 					notifyDlg = new NotifyDialog(this);
 					notifyDlg.LabelText = s;
